@@ -1,0 +1,43 @@
+using System.Collections;
+using UnityEngine;
+
+public class RulesAnalytics : MonoBehaviour{
+	/// <summary>
+	/// Once set it is never reset here, so after any level with more than one tree every later
+	/// rules view reports Double while this component lives.
+	/// </summary>
+	private bool isDouble;
+
+	private void OnEnable(){
+		NotificationCenter.instance.addListener(NotificationCenter.sceneLoaded, onLevelLoaded);
+		NotificationCenter.instance.addListener("rulesPopupRecall", onEvents);
+	}
+	
+	private void OnDisable(){
+		NotificationCenter.instance.removeListener(NotificationCenter.sceneLoaded, onLevelLoaded);
+		NotificationCenter.instance.removeListener("rulesPopupRecall", onEvents);
+	}
+	
+	private void onLevelLoaded(Hashtable data){
+		Level level = (Level) data["level"];
+		
+		if (level.trees > 1){
+			isDouble = true;
+		}
+	}
+	
+	private void onEvents(Hashtable data){
+		// Only recalls that carry no inputEventName are counted as rules views.
+		if (data == null || !data.ContainsKey("inputEventName")){
+			Hashtable hash = new Hashtable();
+			
+			if (isDouble){
+				hash.Add("event", "Rules:Double");
+			}else{
+				hash.Add("event", "Rules:Single");
+			}
+			
+			NotificationCenter.instance.sendNotify("GaDesignNoValue", hash);
+		}
+	}
+}

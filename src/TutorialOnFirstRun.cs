@@ -1,0 +1,14 @@
+using UnityEngine;
+using MitaTro;
+using MitaTro.NotificationCenterUtils;
+
+public class TutorialOnFirstRun : MonoBehaviour {
+	void Start () {
+		if(!EncryptedPlayerPrefs.HasKey("tutorial_seen")) {
+			var scripp = gameObject.GetComponent<BarGoBackScript>();
+			scripp.destinationScene = ScenePrepare.LevelName.scTutorial;
+		}
+		// Runs only once; removing the component stops the check on later Starts.
+		Destroy(this);
+	}
+}
