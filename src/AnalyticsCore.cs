@@ -6,7 +6,7 @@ using System.Collections;
  * Help class for inner HDA events.
  * 
  */
-class AnalyticsCore: MonoBehaviour {
+class AnalyticsCore: MonoBehaviour, IMonoSingleton {
 	/// <summary>
 	/// Keys whose values are notification names; the listeners in OnEnable are registered under
 	/// these names.

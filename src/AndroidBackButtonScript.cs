@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class AndroidBackButtonScript : MonoBehaviour {
+public class AndroidBackButtonScript : MonoBehaviour, IMonoSingleton {
 
 	private bool popupShown = false;
 	/// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using NorvaBex.Utils;
 
 public class BarMovementScript : MonoBehaviour
 {
@@ -15,7 +16,7 @@ public class BarMovementScript : MonoBehaviour
     {
         get
         {
-            return _shownPosition + Utils.VectorKeepZ(transform.position);
+            return _shownPosition + VectorExt.VectorKeepZ(transform.position);
         }
     }
 
@@ -23,7 +24,7 @@ public class BarMovementScript : MonoBehaviour
     {
         get
         {
-            return _loadingPosition + Utils.VectorKeepZ(transform.position);
+            return _loadingPosition + VectorExt.VectorKeepZ(transform.position);
         }
     }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using NorvaBex.Utils;
 
 public class CategoryBordersScript : MonoBehaviour {
 	[HideInInspector]
@@ -17,8 +18,8 @@ public class CategoryBordersScript : MonoBehaviour {
 		
 		SmartMesh sm = new SmartMesh();
 		
-		List<Vector2> innerVerts = Utils.getVerts(bounds);
-		List<Vector2> outerVerts = Utils.getVerts(outerBounds);
+		List<Vector2> innerVerts = BoundsExt.getVerts(bounds);
+		List<Vector2> outerVerts = BoundsExt.getVerts(outerBounds);
 		
 		for(int i = 0; i < 4; i++){
 			sm.verts.Add(innerVerts[i]);

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using NorvaBex.Utils;
 
 public class CategoryLabelScript : MonoBehaviour {
 	public TextMesh currLabel;
@@ -23,7 +24,7 @@ public class CategoryLabelScript : MonoBehaviour {
 			Level.Categories label = Level.Categories.Easy;
 			foreach(var pair in LevelSelect.categoryObjects){
 				// Only the x size of the overlap is compared, despite the name area.
-				float newArea = Utils.Intersection(pair.Value.bounds, MainScript.screenBounds).size.x;
+				float newArea = BoundsExt.Intersection(pair.Value.bounds, MainScript.screenBounds).size.x;
 				if(newArea > area){
 					area = newArea;
 					label = pair.Key;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 using NorvaBex.Motion;
+using NorvaBex.Utils;
 
 /// <summary>
 /// Pulls the object back toward constraintBounds with a spring once it pokes out, letting it sink
@@ -59,7 +60,7 @@ class ConstraintBox2 : MonoBehaviour
 	{
 		get
 		{
-			return Utils.Intersection(constraintBounds, bounds);
+			return BoundsExt.Intersection(constraintBounds, bounds);
 		}
 	}
 	
@@ -67,8 +68,8 @@ class ConstraintBox2 : MonoBehaviour
 	{
 		get
 		{
-			return Utils.Intersection(
-				Utils.Centered(constraintBounds), Utils.Centered(bounds));
+			return BoundsExt.Intersection(
+				BoundsExt.Centered(constraintBounds), BoundsExt.Centered(bounds));
 		}
 	}
 
@@ -148,7 +149,7 @@ class ConstraintBox2 : MonoBehaviour
 			transform.position += clampedExcess - excess;
 			excess = clampedExcess;
 
-			velocity -= Utils.Mul(excess, sqrPulsation) * Time.deltaTime;
+			velocity -= VectorExt.Mul(excess, sqrPulsation) * Time.deltaTime;
 
 			// Without rebound, an object heading back in is braked so it does not overshoot
 			// inward; if one frame would carry it past the edge, velocity is set to land exactly
@@ -189,12 +190,12 @@ class ConstraintBox2 : MonoBehaviour
 		if(shouldListen && exceeded)
 		{
 			ignoreRebound = true;
-			Vector3 factor = Utils.ForEach(excess, margin, delegate(float e, float m)
+			Vector3 factor = VectorExt.ForEach(excess, margin, delegate(float e, float m)
 			{
 				return Mathf.Cos(Mathf.Asin(Mathf.Min(Mathf.Abs(e), m + float.Epsilon) / (m + float.Epsilon)));
 			});
 			
-			velocity = Utils.Mul(velocity, factor);
+			velocity = VectorExt.Mul(velocity, factor);
 		}
 	}
 
@@ -206,7 +207,7 @@ class ConstraintBox2 : MonoBehaviour
 	{
 		Vector3 overlap = maxIntersection.size - intersection.size;
 		Vector3 orientation = bounds.center - constraintBounds.center;
-		excess = Utils.Mul(overlap, new Vector3(
+		excess = VectorExt.Mul(overlap, new Vector3(
 			Mathf.Sign(orientation.x), Mathf.Sign(orientation.y), Mathf.Sign(orientation.z)));
 
 		bool wasExceeded = exceeded;

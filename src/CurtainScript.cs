@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using NorvaBex.Utils;
 
 public class CurtainScript : MonoBehaviour 
 {

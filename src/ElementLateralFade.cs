@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Utils = Utils;
+using NorvaBex.Utils;
 
 // Fade dell'elemento in funzione della distanza dal margine del container
 public class ElementLateralFade : MonoBehaviour {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-public class EncryptedPlayerPrefs : MonoBehaviour
+public class EncryptedPlayerPrefs : MonoBehaviour, IMonoSingleton
 {
 	public enum DataType
 	{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class GraphicsManagerScript : MonoBehaviour 
+public class GraphicsManagerScript : MonoBehaviour, IMonoSingleton 
 {
 	private bool isAnimated
 	{

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.ObjectModel;
+using NorvaBex.Utils;
 
 /// <summary>
 /// Drives one level's play: reacts to tile clicks, pause/resume popups, wins and next-level
@@ -15,7 +16,7 @@ public class LevelInterationManagerScript:MonoBehaviour
     [SerializeField] private Vector2 _shownPosition = Vector3.zero;
            private Vector3 shownPosition
             {
-                get { return (Vector3)_shownPosition + Utils.VectorKeepZ(transform.position); }
+                get { return (Vector3)_shownPosition + VectorExt.VectorKeepZ(transform.position); }
             }
     /// <summary>
     /// Hidden spot is also relative to the current position, so it is recomputed on every pause
@@ -24,7 +25,7 @@ public class LevelInterationManagerScript:MonoBehaviour
     [SerializeField] private Vector2 _hiddenPosition = Vector3.zero;
             private Vector3 hiddenPosition
             {
-                get { return (Vector3)_hiddenPosition + Utils.VectorKeepZ(transform.position); }
+                get { return (Vector3)_hiddenPosition + VectorExt.VectorKeepZ(transform.position); }
             }
     public float transitionTime = 0.5f;
 

@@ -75,7 +75,7 @@ public class LevelSelect : MonoBehaviour
 	{
 		// Aligns the strip's left edge with the screen's left edge plus boundsMargin, then adds
 		// the saved scroll offset.
-		Utils.SetX(transform, lastPosition + MainScript.leftUnity + (transform.position.x - bounds.Left()) + boundsMargin);
+		TransformExt.SetX(transform, lastPosition + MainScript.leftUnity + (transform.position.x - bounds.Left()) + boundsMargin);
 
 		BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
 		if (boxCollider == null) 
@@ -87,7 +87,7 @@ public class LevelSelect : MonoBehaviour
 		boxCollider.center = bounds.center - transform.position;
 		boxCollider.size = bounds.size;
 
-		Vector3 constraintCenter = MainScript.center + Utils.VectorKeepZ(transform.position);
+		Vector3 constraintCenter = MainScript.center + VectorExt.VectorKeepZ(transform.position);
 		// Zero height keeps movement on the horizontal axis; the width leaves boundsMargin free on
 		// each side.
 		Vector3 constraintSize = new Vector3(MainScript.width - boundsMargin * 2, 0);
@@ -97,7 +97,7 @@ public class LevelSelect : MonoBehaviour
 	private void initMenu()
 	{
 		Vector3 position = startPosition;
-		Level[] levels;
+		System.Collections.ObjectModel.ReadOnlyCollection<Level> levels;
 		GameObject _category;
 		CategoryScript _catergoryScript;
 
@@ -126,8 +126,8 @@ public class LevelSelect : MonoBehaviour
         NotificationCenter.instance.sendNotify(CATEGORY_BUTTON_PRESSED);
 
     	Level.Categories diff = shownDiff;
-    	// Easy is the first category, so there is nothing to move back to.
-    	if (diff > Level.Categories.Easy)
+    	// Easiest is the first category, so there is nothing to move back to.
+    	if (diff > Level.Categories.Easiest)
     		moveToCategory(diff - 1);
     }
 
@@ -136,8 +136,8 @@ public class LevelSelect : MonoBehaviour
         NotificationCenter.instance.sendNotify(CATEGORY_BUTTON_PRESSED);
 
     	Level.Categories diff = shownDiff;
-    	// Unreal is the last category, so there is nothing to move forward to.
-    	if (diff < Level.Categories.Unreal)
+    	// Hardest is the last category, so there is nothing to move forward to.
+    	if (diff < Level.Categories.Hardest)
     		moveToCategory(diff + 1);
     }
 

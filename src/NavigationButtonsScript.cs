@@ -1,4 +1,5 @@
 using UnityEngine;
+using NorvaBex.Utils;
 
 public class NavigationButtonsScript : MonoBehaviour
 {
@@ -16,14 +17,14 @@ public class NavigationButtonsScript : MonoBehaviour
 
 		if (leftButton != null)
 		{
-			Utils.SetLeft(leftButton.transform, left + lateralMargin);
-			left = Utils.Right(leftButton.renderer.bounds);
+			TransformExt.SetLeft(leftButton.transform, left + lateralMargin);
+			left = BoundsExt.Right(leftButton.renderer.bounds);
 		}
 
 		if (rightButton != null)
 		{
-			Utils.SetRight(rightButton.transform, right - lateralMargin);
-			right = Utils.Left(rightButton.renderer.bounds);
+			TransformExt.SetRight(rightButton.transform, right - lateralMargin);
+			right = BoundsExt.Left(rightButton.renderer.bounds);
 		}
 
 		left += navButtonsMargin;
@@ -54,8 +55,8 @@ public class NavigationButtonsScript : MonoBehaviour
 			if(go.activeSelf)
 			{
 				left += margin;
-				Utils.SetLeft(go.transform, left);
-				left = Utils.Right(go.renderer.bounds);
+				TransformExt.SetLeft(go.transform, left);
+				left = BoundsExt.Right(go.renderer.bounds);
 			}
 		}
 	}

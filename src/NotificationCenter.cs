@@ -322,7 +322,7 @@ internal class NotificationCenter
 		}
 	}
 
-	public void sendNotify (string notificationID, System.Collections.Hashtable data)
+	public void sendNotify (string notificationID, System.Collections.Hashtable data = null)
 	{
 		lastNotificationID = notificationID;
 		if(listeners.ContainsKey(notificationID))

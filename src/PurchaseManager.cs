@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using UnityEngine;
 
-public class PurchaseManager : MonoBehaviour
+public class PurchaseManager : MonoBehaviour, IMonoSingleton
 {
 	public static readonly string PurchaseSuccessfulEventNamePrefix = "purchaseSuccess_";
 	public const int maxPackageNumberNoPurchase = 2;

@@ -6,7 +6,7 @@ using UnityEngine;
 Class: SfxManager
 	Handles sfx music turning on/off
 */
-public class SfxManager : MonoBehaviour
+public class SfxManager : MonoBehaviour, IMonoSingleton
 {
 
     /*

@@ -4,7 +4,6 @@ using UnityEngine;
 
 using NorvaBex.Utils;
 using MitaTro;
-using MitaTro.NotificationCenterUtils;
 
 /// <summary>
 /// A ticker of two copies of the same text that scroll left in turn to loop without a gap.
@@ -54,7 +53,7 @@ public class StatSlider : MonoBehaviour{
 		_secondString.text = displayString;
 		
 		(firstString.transform).SetX(MainScript.rightUnity);
-		(secondString.transform).SetLeft(Utils.Right(firstString.renderer.bounds));
+		(secondString.transform).SetLeft(BoundsExt.Right(firstString.renderer.bounds));
 	}
 	
 	void Update() {

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-using Utils = Utils;
 
 public class TimerLabel : MonoBehaviour {
 	private TextMesh timerMesh;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using MitaTro;
-using MitaTro.NotificationCenterUtils;
 
 public class TutorialField : LevelGridScript {
 	public TextMesh[] stepStrings;

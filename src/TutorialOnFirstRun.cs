@@ -1,6 +1,5 @@
 using UnityEngine;
 using MitaTro;
-using MitaTro.NotificationCenterUtils;
 
 public class TutorialOnFirstRun : MonoBehaviour {
 	void Start () {

@@ -5,7 +5,7 @@ namespace NorvaBex.Touching {
 /// Touch state lives in static fields shared by every TouchableBehaviour. Positions are world
 /// coordinates through Camera.main.
 /// </summary>
-public class TouchCenter : MonoBehaviour
+public class TouchCenter : MonoBehaviour, IMonoSingleton
 {
 	private static Vector2 initialPosition = Vector2.zero;
 	private static Vector2 currentPosition = Vector2.zero;

@@ -33,7 +33,7 @@ namespace NorvaBex.Utils {
     /// NaN comes from a NaN operand or from infinity times zero. The heavier weight keeps its
     /// operand; with equal weights the result is the sign of the sum.
     /// </summary>
-    public static float SafeMul(float first, float second, float firstWeight, float secondWeight) {
+    public static float SafeMul(this float first, float second, float firstWeight, float secondWeight) {
       if (!float.IsNaN(first*second)) {
         return first*second;
       } else {
