@@ -38,8 +38,8 @@ public class BezierSpline {
             // Segments are also rebuilt when null, which covers instances deserialized without
             // running the constructor.
             if (_segments == null || changed) {
-                buildSpline();
                 changed = false;
+                buildSpline();
             }
             return _segments;
         }

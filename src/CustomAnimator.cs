@@ -44,9 +44,7 @@ public class CustomAnimator : MonoBehaviour {
 
     void Update() {
         animable.currentTime = elapsedTime;
-        // startTime is added again on top of currentTime, so a non-zero start time shifts the
-        // lookup past the spline and valueAt throws.
-        animable.animableProperty = bezierSpline.valueAt(startTime + currentTime);
+        animable.animableProperty = bezierSpline.valueAt(currentTime);
         elapsedTime += Time.deltaTime * speed;
         // Wraps by the length field rather than by the curve length; the two should agree for the
         // loop to be seamless.

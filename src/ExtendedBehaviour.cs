@@ -20,9 +20,9 @@ public class ExtendedBehaviour : MonoBehaviour {
 	public EBounds eBounds {
 		get {
 			if( _eBounds == null ) {
-				// Adds a new EBounds even if the object already has one, since only this cached
-				// field is checked.
-				_eBounds = gameObject.AddComponent< EBounds >();
+				_eBounds = GetComponent< EBounds >();
+				if( _eBounds == null )
+					_eBounds = gameObject.AddComponent< EBounds >();
 			}
 			
 			return _eBounds;

@@ -181,7 +181,7 @@ public class FlexItem : FlexableObject {
 			case AlignMode.Stretch:
 				// Stretch scales the cross axis by the ratio of container to item cross size.
 				crossCenter = 0;
-				crossScale = parentContainer.crossSize / crossSize;
+				crossScale *= parentContainer.crossSize / crossSize;
 				break;
 		}
 	}

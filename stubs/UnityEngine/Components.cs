@@ -45,6 +45,7 @@ namespace UnityEngine {
 			}
 		}
 		public void SetTriangles(int[] triangles, int submesh) { this.triangles[submesh] = triangles.ToArray(); }
+		public int[] GetTriangles(int submesh) { return triangles[submesh].ToArray(); }
 	}
 
 	public class MeshFilter : Component {
