@@ -120,11 +120,6 @@ namespace UnityEngine {
 			pendingScene = name;
 		}
 
-		internal static void loadLevel(int index) {
-			if (index < 0 || index >= scenes.Count) Debug.Log("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
-			else loadLevel(scenes[index]);
-		}
-
 		// Every object not kept by DontDestroyOnLoad goes; the scene's builder (if any) runs; then OnLevelWasLoaded(index) to all.
 		static void loadScene(string name) {
 			foreach (GameObject go in objects.ToArray())
@@ -240,7 +235,6 @@ namespace UnityEngine {
 
 		// The level loads at the end of the frame.
 		public static void LoadLevel(string name) { EngineHost.loadLevel(name); }
-		public static void LoadLevel(int index) { EngineHost.loadLevel(index); }
 
 		public static void Quit() { EngineHost.quitRequested = true; }
 

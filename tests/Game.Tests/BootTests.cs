@@ -28,16 +28,6 @@ public abstract class BootScenes : GameTest
 		});
 	}
 
-	/// A later run of the program on the same prefs file: a fresh engine and fresh statics.
-	protected static void restart()
-	{
-		EngineHost.Reset();
-		typeof(GameTest).GetMethod("resetStatics", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { typeof(GameEngine).Assembly });
-		GA.events.Clear();
-		EngineHost.SetScenes(Enum.GetNames(typeof(ScenePrepare.LevelName)));
-		EngineHost.CreateMainCamera();
-	}
-
 	/// An object with a quad of the given size at (x, y) and the component T, whose fields set() fills before it wakes.
 	protected static T make<T>(string name, float x, float y, Action<T> set = null, float w = 40, float h = 40) where T : Component
 	{

@@ -22,10 +22,16 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
+		GoogleIAB.clearOwned();
+		restart();
+	}
+
+	/// A fresh engine and fresh statics; a second call stands for a later run on the same prefs file.
+	protected static void restart()
+	{
 		EngineHost.Reset();
 		resetStatics(typeof(GameEngine).Assembly);
 		GA.events.Clear();
-		GoogleIAB.clearOwned();
 		EngineHost.SetScenes(Enum.GetNames(typeof(ScenePrepare.LevelName)));
 		EngineHost.CreateMainCamera();
 	}
