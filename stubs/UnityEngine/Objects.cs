@@ -95,6 +95,8 @@ namespace UnityEngine {
 			return c;
 		}
 
+		public T[] GetComponents<T>() where T : Component { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
+
 		internal Component GetComponent(Type type) {
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;

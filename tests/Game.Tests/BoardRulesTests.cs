@@ -28,7 +28,7 @@ public class BoardRulesTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardRulesStateCyclesAndSuppositions()
+	public void boardRulesStateCyclesAndSuppositions()
 	{
 		GameEngine e = new GameEngine(board());
 		Assert.Equal(S.emptyMarked, e.updateCurrentFieldState(0, 0, false));
@@ -76,7 +76,7 @@ public class BoardRulesTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardRulesWinCheckAnswersTheTime()
+	public void boardRulesWinCheckAnswersTheTime()
 	{
 		frames(1);
 		GameEngine e = new GameEngine(board());
@@ -106,7 +106,7 @@ public class BoardRulesTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardRulesSaveRoundTrip()
+	public void boardRulesSaveRoundTrip()
 	{
 		frames(1);
 		Level l = board();
@@ -135,7 +135,7 @@ public class BoardRulesTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardRulesNextUnsolvedLevelSearch()
+	public void boardRulesNextUnsolvedLevelSearch()
 	{
 		LevelsManager.instance.loadLevels();
 		Func<Level, Level> next = LevelInterationManagerScript.getNextUnsolvedLevel;
@@ -155,7 +155,7 @@ public class BoardRulesTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardRulesNextLevelWithEveryPackOwned()
+	public void boardRulesNextLevelWithEveryPackOwned()
 	{
 		GoogleIAB.markOwned(PurchaseManager.ProductName.all.ToString());
 		List<Hashtable> loads = listen(NotificationCenter.sceneLoad);
@@ -176,7 +176,7 @@ public class BoardRulesTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardRulesRatePromptThreshold()
+	public void boardRulesRatePromptThreshold()
 	{
 		List<Hashtable> asked = listen(NotificationCenter.callRatePopup);
 		Level l = play(Level.Categories.Easiest, 1);

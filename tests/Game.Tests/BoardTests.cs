@@ -221,7 +221,7 @@ public abstract class BoardScene : GameTest
 public class BoardTests : BoardScene
 {
 	[Fact]
-	public void BoardChoosingALevelStartsItsGame()
+	public void boardChoosingALevelStartsItsGame()
 	{
 		List<Hashtable> started = listen("GaLevelStarted");
 		Level level = play(Level.Categories.Easy, 2);
@@ -245,7 +245,7 @@ public class BoardTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardMarkingCellsByTouch()
+	public void boardMarkingCellsByTouch()
 	{
 		play(Level.Categories.Easiest, 1);
 
@@ -306,7 +306,7 @@ public class BoardTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardWinningKeepsTheRecord()
+	public void boardWinningKeepsTheRecord()
 	{
 		List<Hashtable> won = listen(NotificationCenter.winGame);
 		Level level = play(Level.Categories.Easiest, 1);
@@ -335,7 +335,7 @@ public class BoardTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardSavedProgressComesBack()
+	public void boardSavedProgressComesBack()
 	{
 		Level level = play(Level.Categories.Easy, 1);
 		frames(120);
@@ -363,7 +363,7 @@ public class BoardTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardTimerRunsAndPopupsPauseIt()
+	public void boardTimerRunsAndPopupsPauseIt()
 	{
 		play(Level.Categories.Normal, 1);
 		frames(150);
@@ -388,7 +388,7 @@ public class BoardTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardNextLevelFollowsTheUnsolvedOnes()
+	public void boardNextLevelFollowsTheUnsolvedOnes()
 	{
 		List<Hashtable> ended = listen("categoryEndedPopup" + PopupScript.RECALL);
 		List<Hashtable> over = listen(LevelOver.categoryOverMustPurchase);
@@ -419,7 +419,7 @@ public class BoardTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardRatePromptAfterEnoughLevels()
+	public void boardRatePromptAfterEnoughLevels()
 	{
 		start();
 		EncryptedPlayerPrefs.SetInt(LevelInterationManagerScript.totalLevelCount, 10);
@@ -451,7 +451,7 @@ public class BoardTests : BoardScene
 	}
 
 	[Fact]
-	public void BoardTwoTreeLevelsAreAnnounced()
+	public void boardTwoTreeLevelsAreAnnounced()
 	{
 		List<Hashtable> announced = listen(NotificationCenter.callDoubleLevelPopup);
 		play(Level.Categories.Easiest, 1);
