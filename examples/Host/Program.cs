@@ -12,8 +12,7 @@ static class Program
 	{
 		EngineHost.SetScenes(Enum.GetNames(typeof(ScenePrepare.LevelName)));
 		EngineHost.CreateMainCamera();
-		// MainScript is internal to the game's assembly.
-		new GameObject("Main", typeof(SingletonContainer), Type.GetType("MainScript, Game", true), typeof(CheckUpdate));
+		new GameObject("Main", typeof(SingletonContainer), typeof(MainScript), typeof(CheckUpdate));
 
 		for (int frame = 0; frame < maxFrames && EngineHost.loadedScene != "scTitle" && !EngineHost.quitRequested; frame++)
 		{
