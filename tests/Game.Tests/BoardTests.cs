@@ -178,16 +178,6 @@ public abstract class BoardScene : GameTest
 		until(() => GameEngine.instance != before && TouchableBehaviour.touchEnabled);
 	}
 
-	/// Touches the screen over the given world point for hold frames, then lifts.
-	protected static void touch(Vector3 world, int hold = 1)
-	{
-		Vector3 at = Camera.main.WorldToScreenPoint(world);
-		EngineHost.SetMouse(at, true);
-		frames(hold);
-		EngineHost.SetMouse(at, false);
-		frames(1);
-	}
-
 	protected static void press(GameObject o)
 	{
 		touch(o.renderer.bounds.center);

@@ -51,8 +51,7 @@ public abstract class BootScenes : GameTest
 
 	protected static void tap(float x, float y)
 	{
-		mouse(x, y, true);
-		mouse(x, y, false);
+		touch(new Vector3(x, y));
 	}
 
 	protected static Hashtable scene(string name)

@@ -113,6 +113,16 @@ public abstract class GameTest : IDisposable
 		EngineHost.Frames(n);
 	}
 
+	/// Touches the screen over the given world point for hold frames, then lifts.
+	protected static void touch(Vector3 world, int hold = 1)
+	{
+		Vector3 at = Camera.main.WorldToScreenPoint(world);
+		EngineHost.SetMouse(at, true);
+		frames(hold);
+		EngineHost.SetMouse(at, false);
+		frames(1);
+	}
+
 	/// Runs frames until the condition holds, waiting for real time where a request is out.
 	protected static void until(Func<bool> condition, int maxFrames = 3000)
 	{

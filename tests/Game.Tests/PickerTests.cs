@@ -100,19 +100,9 @@ public abstract class PickerScene : GameTest
 		return content;
 	}
 
-	/// A touch and release (under 0.5 s) at a world point; the camera shows 800x480 units centred on 0.
-	protected static void click(Vector3 at)
-	{
-		Vector3 screen = at + new Vector3(400, 240);
-		EngineHost.SetMouse(screen, true);
-		frames(1);
-		EngineHost.SetMouse(screen, false);
-		frames(1);
-	}
-
 	protected static void click(Component c)
 	{
-		click(c.renderer.bounds.center);
+		touch(c.renderer.bounds.center);
 	}
 
 	protected static void press(KeyCode key)

@@ -83,7 +83,7 @@ public class TutorialTests : PickerScene
 	void tap(int row, int col, int n = 1)
 	{
 		for (int i = 0; i < n; i++)
-			click(new Vector3(-190 + 76 * (col + 0.5f), 190 - 76 * (row + 0.5f)));
+			touch(new Vector3(-190 + 76 * (col + 0.5f), 190 - 76 * (row + 0.5f)));
 	}
 
 	[Fact]
