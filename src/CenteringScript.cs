@@ -24,8 +24,8 @@ public class CenteringScript : MonoBehaviour
             Debug.Log("Screen Bounds = " + MainScript.screenBounds);
         }
 
-        // Center mode divides the full width into equal slots. Borders mode first subtracts the
-        // objects' own widths, then divides the remaining gap.
+        // Center mode divides the full width into equal gaps, one more than the objects. Borders
+        // mode first subtracts the objects' own widths, then divides the remaining width.
         Vector2 distance = bounds.extents * 2;
         if (centeringType == CenteringType.Borders) {
             foreach (Transform centeringObject in centeringObjects) {
@@ -34,8 +34,7 @@ public class CenteringScript : MonoBehaviour
                 }
             }
         }
-        // With no centering objects this divides by zero.
-        distance /= centeringObjects.Length;
+        distance /= centeringObjects.Length + 1;
         
         Debug.Log("Distance = " + distance);
         
@@ -56,8 +55,8 @@ public class CenteringScript : MonoBehaviour
             
             if (centerX) {
                 // Each object is placed one gap past the cursor, plus its half width in Borders
-                // mode. For bounds from 0 to 10 and two objects in Center mode, they land at x 5
-                // and 10.
+                // mode. For bounds from 0 to 10 and two objects in Center mode, they land at x 3.33
+                // and 6.67.
                 position.x = currDistance.x + distance.x + centeringObjectExtents.x;
                 currDistance.x = position.x + centeringObjectExtents.x;
             }

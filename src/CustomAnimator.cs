@@ -53,9 +53,9 @@ public class CustomAnimator : MonoBehaviour {
         }
     }
 
-    /* Resets elapsed time to the start time of the spline */
+    /* Resets elapsed time, so that currentTime reads the start time of the spline */
     public void reset() {
-        elapsedTime = startTime;
+        elapsedTime = 0.0f;
     }
 
 }

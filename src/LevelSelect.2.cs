@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using NorvaBex.Utils;
 
 /// <summary>
@@ -73,9 +74,10 @@ public class LevelSelect : MonoBehaviour
 
 	void Start()
 	{
-		// Aligns the strip's left edge with the screen's left edge plus boundsMargin, then adds
-		// the saved scroll offset.
-		TransformExt.SetX(transform, lastPosition + MainScript.leftUnity + (transform.position.x - bounds.Left()) + boundsMargin);
+		// Aligns the strip's left edge with the screen's left edge plus boundsMargin, keeps that as
+		// the start position, then adds the saved scroll offset.
+		startPosition.x = MainScript.leftUnity + (transform.position.x - bounds.Left()) + boundsMargin;
+		TransformExt.SetX(transform, lastPosition + startPosition.x);
 
 		BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
 		if (boxCollider == null) 
@@ -97,7 +99,7 @@ public class LevelSelect : MonoBehaviour
 	private void initMenu()
 	{
 		Vector3 position = startPosition;
-		System.Collections.ObjectModel.ReadOnlyCollection<Level> levels;
+		ReadOnlyCollection<Level> levels;
 		GameObject _category;
 		CategoryScript _catergoryScript;
 

@@ -190,10 +190,12 @@ public class TutorialField : LevelGridScript {
 	private void tutorialComplete() {
 		int completedCount = EncryptedPlayerPrefs.GetInt(EncryptedPlayerPrefs.tutorialCompleteCount);
 		// The count is set to 1 unless a completion time is stored and the count is not the
-		// default value.
+		// default value; the first completion stores that time.
 		if(EncryptedPlayerPrefs.HasKey(EncryptedPlayerPrefs.tutorialCompleteTime) && completedCount != EncryptedPlayerPrefs.defaultInt)
 			EncryptedPlayerPrefs.SetInt(EncryptedPlayerPrefs.tutorialCompleteCount, completedCount + 1);
-		else
+		else {
+			EncryptedPlayerPrefs.SetInt(EncryptedPlayerPrefs.tutorialCompleteTime, Utils.timestamp());
 			EncryptedPlayerPrefs.SetInt(EncryptedPlayerPrefs.tutorialCompleteCount, 1);
+		}
 	}
 }

@@ -75,10 +75,10 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum DeviceType { Desktop = 3 }
+	public enum DeviceType { Handheld = 1, Desktop = 3 }
 
 	public static class SystemInfo {
-		public static DeviceType deviceType { get { return DeviceType.Desktop; } }
+		public static DeviceType deviceType { get { return EngineHost.deviceType; } }
 
 		// Stable for the machine.
 		public static string deviceUniqueIdentifier {

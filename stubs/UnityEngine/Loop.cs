@@ -20,6 +20,8 @@ namespace UnityEngine {
 		public static string loadedScene { get; private set; }
 		public static string lastURL { get; internal set; }
 		public static TouchScreenKeyboard keyboard { get; internal set; }
+		// What SystemInfo.deviceType answers: Desktop reads the mouse, Handheld the touches.
+		public static DeviceType deviceType { get; set; } = DeviceType.Desktop;
 
 		public static void SetScenes(params string[] names) {
 			scenes.Clear();
@@ -68,7 +70,7 @@ namespace UnityEngine {
 			return cond();
 		}
 
-		// Destroys all objects at once and clears time, input, scenes, builders, quit, coroutines and the in-memory PlayerPrefs.
+		// Destroys all objects at once and clears time, input, scenes, builders, quit, the device type, coroutines and the in-memory PlayerPrefs.
 		public static void Reset() {
 			// OnDisable/OnDestroy may create objects: a few passes, then whatever is left goes silently.
 			for (int pass = 0; pass < 3 && objects.Count > 0; pass++)
@@ -84,6 +86,7 @@ namespace UnityEngine {
 			quitRequested = false;
 			lastURL = null;
 			keyboard = null;
+			deviceType = DeviceType.Desktop;
 			Time.reset();
 			Input.reset();
 			Screen.reset();

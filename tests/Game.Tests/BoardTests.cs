@@ -296,6 +296,36 @@ public class BoardTests : BoardScene
 	}
 
 	[Fact]
+	public void boardMarkingByFingerAndPinchingOnAPhone()
+	{
+		play(Level.Categories.Easiest, 1);
+		EngineHost.deviceType = DeviceType.Handheld;
+		new GameObject("Pinch", typeof(MultiTouchCenter));
+
+		// one finger down, then up, marks the tile; the mouse is not read
+		Vector2 at = Camera.main.WorldToScreenPoint(grid[0, 1].renderer.bounds.center);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+		{
+			EngineHost.SetTouches(new Touch { position = at, phase = phase });
+			frames(1);
+		}
+		frames(1);
+		Assert.Equal(GameEngine.CellState.emptyMarked, cell(0, 1));
+		tap(0, 1);
+		Assert.Equal(GameEngine.CellState.emptyMarked, cell(0, 1));
+
+		// a second finger moving away from the first pinches out
+		Vector2 first = new Vector2(100, 100);
+		EngineHost.SetTouches(new Touch { position = first, phase = TouchPhase.Stationary }, new Touch { fingerId = 1, position = new Vector2(200, 100), phase = TouchPhase.Began });
+		frames(1);
+		EngineHost.SetTouches(new Touch { position = first, phase = TouchPhase.Stationary }, new Touch { fingerId = 1, position = new Vector2(250, 100), phase = TouchPhase.Moved });
+		frames(1);
+		Assert.Equal(new Vector2(50, 0), MultiTouchCenter.touchGradient);
+		Assert.Equal(50, MultiTouchCenter.touchDelta);
+		Assert.Equal(GameEngine.CellState.emptyMarked, cell(0, 1));
+	}
+
+	[Fact]
 	public void boardWinningKeepsTheRecord()
 	{
 		List<Hashtable> won = listen(NotificationCenter.winGame);

@@ -233,9 +233,12 @@ public class MotionAnimationTests : LayoutScene
 		// an animator whose spline starts later runs through it from its start
 		GameObject glow = quad("Glow", 0, 0, 1, 1);
 		MeshAlpha fade = glow.AddComponent<MeshAlpha>();
-		wake<CustomAnimator>(glow, c => { c.animable = fade; c.bezierSpline = ramp(0.5f, 1.5f); });
+		CustomAnimator late = wake<CustomAnimator>(glow, c => { c.animable = fade; c.bezierSpline = ramp(0.5f, 1.5f); });
 		frames(46);
 		near(0.75f, alpha(glow));
+		// and a reset takes it back to that start
+		late.reset();
+		Assert.Equal(0.5f, late.currentTime);
 		// clearing writes full alpha even when it is already set
 		fade.alpha = 1;
 		fade.clear();

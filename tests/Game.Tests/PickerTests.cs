@@ -221,8 +221,12 @@ public class PickerTests : PickerScene
 		frames(60);
 		Assert.Equal("Easy", label.currLabel.text);
 
+		// back again, the picker shows the category it was left at
+		float x = strip.transform.position.x;
 		open("scLevelSelect");
 		Assert.Single(packs);
+		Assert.Equal("Easy", label.currLabel.text);
+		Assert.Equal(x, strip.transform.position.x);
 	}
 
 	[Fact]

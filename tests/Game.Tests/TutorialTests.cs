@@ -86,6 +86,31 @@ public class TutorialTests : PickerScene
 			touch(new Vector3(-190 + 76 * (col + 0.5f), 190 - 76 * (row + 0.5f)));
 	}
 
+	/// The taps that solve the board from a fresh start, step by step: row, column, how many times.
+	static readonly int[][][] steps = {
+		new[] { new[] { 3, 1, 2 } },
+		new[] { new[] { 2, 0, 1 }, new[] { 2, 1, 1 }, new[] { 2, 2, 1 }, new[] { 3, 0, 1 }, new[] { 3, 2, 1 }, new[] { 4, 0, 1 }, new[] { 4, 1, 1 }, new[] { 4, 2, 1 } },
+		new[] { new[] { 3, 3, 1 }, new[] { 3, 4, 1 } },
+		new[] { new[] { 0, 1, 1 }, new[] { 1, 1, 1 } },
+		new[] { new[] { 1, 0, 2 } },
+		new[] { new[] { 0, 0, 1 } },
+		new[] { new[] { 1, 2, 1 }, new[] { 1, 3, 1 }, new[] { 1, 4, 1 } },
+		new[] { new[] { 0, 2, 2 } },
+		new[] { new[] { 0, 3, 1 } },
+		new[] { new[] { 0, 4, 1 } },
+		new[] { new[] { 2, 4, 2 } },
+		new[] { new[] { 2, 3, 1 } },
+		new[] { new[] { 4, 4, 1 } },
+		new[] { new[] { 4, 3, 2 } },
+	};
+
+	void solve(int from, int to)
+	{
+		for (int s = from; s < to; s++)
+			foreach (int[] t in steps[s])
+				tap(t[0], t[1], t[2]);
+	}
+
 	[Fact]
 	public void tutorialFromFirstRunThroughSlidesAndBoardToThePicker()
 	{
@@ -128,24 +153,9 @@ public class TutorialTests : PickerScene
 		Assert.Equal(0, hint());
 		tap(3, 1);
 		Assert.Equal(1, hint());
-		foreach (int[] cell in new[] { new[] { 2, 0 }, new[] { 2, 1 }, new[] { 2, 2 }, new[] { 3, 0 }, new[] { 3, 2 }, new[] { 4, 0 }, new[] { 4, 1 }, new[] { 4, 2 } })
-			tap(cell[0], cell[1]);
+		solve(1, 2);
 		Assert.Equal(2, hint());
-		tap(3, 3);
-		tap(3, 4);
-		tap(0, 1);
-		tap(1, 1);
-		tap(1, 0, 2);
-		tap(0, 0);
-		tap(1, 2);
-		tap(1, 3);
-		tap(1, 4);
-		tap(0, 2, 2);
-		tap(0, 3);
-		tap(0, 4);
-		tap(2, 4, 2);
-		tap(2, 3);
-		tap(4, 4);
+		solve(2, 13);
 		Assert.Equal(13, hint());
 		Assert.Equal(-1, EncryptedPlayerPrefs.GetInt(EncryptedPlayerPrefs.tutorialCompleteCount));
 		tap(4, 3);
@@ -156,5 +166,10 @@ public class TutorialTests : PickerScene
 
 		scene("scLevelSelect", null);
 		open("scLevelSelect", () => click(manager.steps[10].transform.GetChild(0).GetComponent<ButtonScript>()));
+
+		// a second completion is counted too
+		open("scTutorial");
+		solve(0, 14);
+		Assert.Equal(2, EncryptedPlayerPrefs.GetInt(EncryptedPlayerPrefs.tutorialCompleteCount));
 	}
 }
