@@ -218,10 +218,8 @@ class AnalyticsCore: MonoBehaviour, IMonoSingleton {
 		}
 		var number = (short)data["number"];
 		var catrgory = (int)data["category"];	
-		// The id embeds the notification name itself, giving
-		// "Level:Next:GaLevelWonNormalNext:category:number".
 		GA.API.Design.NewEvent(LEVEL_TAG + ':' + LEVEL_WON_NEXT_TAG + ':' +
-						GAME_ANALYTICS_LEVEL_WON_NORMAL_NEXT + ':' + catrgory + ":" + number);
+						LEVEL_WON_NEXT_NORMAL_TAG + ':' + catrgory + ":" + number);
 	}
 	
 	private void levelWonNextNoMoreEvent(Hashtable data) {
@@ -231,7 +229,7 @@ class AnalyticsCore: MonoBehaviour, IMonoSingleton {
 		var number = (short)data["number"];
 		var catrgory = (int)data["category"];		
 		GA.API.Design.NewEvent(LEVEL_TAG + ':' + LEVEL_WON_NEXT_TAG + ':' +
-						GAME_ANALYTICS_LEVEL_WON_NOMORE_NEXT + ':' + catrgory + ":" + number);
+						LEVEL_WON_NEXT_NOMORE_TAG + ':' + catrgory + ":" + number);
 	}
 	
 	private void levelWonBackEvent(Hashtable data) {

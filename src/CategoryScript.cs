@@ -138,8 +138,8 @@ public class CategoryScript : MonoBehaviour {
 		//Crea l'icona "Altri livelli"
 		GameObject moreLevels = (GameObject) Instantiate(moreLevelsIconPrefab);
 		Vector3 size = moreLevels.renderer.bounds.extents;
-		// Half the column height; cellPadding.y * maxRows - 1 subtracts 1, not one padding.
-		float gapDown = (iconSize.y * maxRows + (cellPadding.y * maxRows - 1)) / 2;
+		// Half the column height: maxRows icons and the paddings between them.
+		float gapDown = (iconSize.y * maxRows + (cellPadding.y * (maxRows - 1))) / 2;
 		
 		// Uses the position of the last placed icon; with no purchased levels that is still zero.
 		pos = new Vector3(pos.x + cellPadding.x * 2 + iconSize.x / 2 + size.x, transform.position.y - gapDown, transform.position.z);

@@ -16,15 +16,11 @@ public class ETransform : ExtendedBehaviour
 			transform.position = value;
 		}
 	}
-	/// <summary>
-	/// The getter returns the centre, not the edge, so reading back a set value returns a different
-	/// point.
-	/// </summary>
 	public Vector2 topLeft
 	{
 		get
 		{
-			return new Vector2(position.x, position.y);
+			return new Vector2(position.x - eBounds.bounds.extents.x, position.y + eBounds.bounds.extents.y);
 		}
 		set
 		{
@@ -38,7 +34,7 @@ public class ETransform : ExtendedBehaviour
 	{
 		get
 		{
-			return position.x;
+			return position.x - eBounds.bounds.extents.x;
 		}
 		set
 		{

@@ -6,9 +6,11 @@ public class ExtendedBehaviour : MonoBehaviour {
 	public ETransform eTransform {
 		get {
 			// Unity's overloaded == treats a destroyed component as null, so a removed ETransform
-			// gets re-added on next access.
+			// is looked up or added again on next access.
 			if( _eTransform == null ) {
-				_eTransform = gameObject.AddComponent< ETransform >();
+				_eTransform = GetComponent< ETransform >();
+				if( _eTransform == null )
+					_eTransform = gameObject.AddComponent< ETransform >();
 			}
 			
 			return _eTransform;

@@ -53,6 +53,7 @@ public partial class GameEngine
 				currentFieldState[i][j] = '0';
 			}
         }
+		suppositionNumber = 0;
 		timeInit();
 	}
 	

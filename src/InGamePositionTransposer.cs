@@ -11,9 +11,9 @@ class InGamePositionTransposer : MonoBehaviour
 	
 	void Awake () 
 	{
-		transform.position = startPosition;
 		startPosition.x -= MainScript.leftUnity;
 		startPosition.y -= MainScript.bottomUnity;
+		transform.position = startPosition;
 		Destroy(this);
 	}
 }

@@ -100,7 +100,7 @@ public class Level
 														// or the lookup fails.
 														if (reader.Name == "row") {
 																int strTemp2 = Convert.ToInt32 (reader.GetAttribute ("number"));
-																string strTemp3 = reader.ReadElementContentAsString ();
+																string strTemp3 = reader.ReadString ();
 																// The row text replaces the pre-allocated row, so
 																// its length is not forced to match size.
 																field [strTemp2] = strTemp3.ToCharArray ();

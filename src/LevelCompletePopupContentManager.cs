@@ -31,7 +31,7 @@ public class LevelCompletePopupContentManager : MonoBehaviour
 
 		congratulationsText = congratulations.GetComponent<TextMesh>();
 
-		// The record badge starts hidden and is only ever shown, never hidden again here.
+		// The record badge starts hidden; each recall shows or hides it.
 		timeRecord.SetActive(false);
 
 		// The greeting is chosen once per instance, on Awake, not each time the popup opens.
@@ -74,9 +74,7 @@ public class LevelCompletePopupContentManager : MonoBehaviour
 	private void displayContents() {
 		levelNumber.GetComponent<TextMesh>().text = category.ToString() + " " + number.ToString();
 		completionTime.GetComponent<TextMesh>().text = Utils.timeFormat(time);
-		if (record) {
-			timeRecord.SetActive(true);
-		}
+		timeRecord.SetActive(record);
 
 		// The container is rearranged after the badge may have turned on, so the layout counts it.
 		timeRecord.transform.parent.GetComponent<FlexContainer>().updatePositions();

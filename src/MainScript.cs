@@ -74,7 +74,7 @@ class MainScript : MonoBehaviour
 		
 		BoxCollider clickTrap = gameObject.AddComponent<BoxCollider>();
 		clickTrap.center = screenBounds.center;
-		clickTrap.size = screenBounds.extents;
+		clickTrap.size = screenBounds.size;
 		Screen.sleepTimeout = -1;
 	}
 

@@ -48,12 +48,13 @@ public class NotificationMapping : MonoBehaviour
 		eventData = hash;
 		if (passInputEventName)
 		{
-			eventData.Add("inputEventName", inputEvent);
+			eventData = hash == null ? new Hashtable() : new Hashtable(hash);
+			eventData["inputEventName"] = inputEvent;
 		}
 		
 		if (delayFrames > 0)
 		{
-			StartCoroutine("delayedSendMessage");
+			StartCoroutine("delayedSendMessage", eventData);
 		}
 		else
 		{
@@ -61,13 +62,13 @@ public class NotificationMapping : MonoBehaviour
 		}
 	}
 	
-	IEnumerator delayedSendMessage ()
+	IEnumerator delayedSendMessage (Hashtable data)
 	{
 		for (int i = 0; i < delayFrames; i++)
 		{
 			yield return new WaitForEndOfFrame();
 		}
-		NotificationCenter.instance.sendNotify(outputEvent, eventData);
+		NotificationCenter.instance.sendNotify(outputEvent, data);
 		yield return 0;
 	}
 }

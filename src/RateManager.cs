@@ -23,8 +23,7 @@ public class RateManager : MonoBehaviour {
 	private PopupScript popup;
 	/// <summary>
 	/// Set by any button so the dismiss handler can tell a button close from a close without a
-	/// choice; nothing here clears it, so it stays true for the life of this component once a
-	/// button has been pressed.
+	/// choice; cleared each time the popup is shown.
 	/// </summary>
 	private bool action;
 
@@ -51,6 +50,7 @@ public class RateManager : MonoBehaviour {
 	}
 
 	void onPopupShow(Hashtable data){
+		action = false;
 		Hashtable parameters = new Hashtable();
 		parameters.Add("event", "Rate:Show");
 		NotificationCenter.instance.sendNotify("GaDesignNoValue", parameters);

@@ -3,8 +3,7 @@ using UnityEngine;
 
 public class RulesAnalytics : MonoBehaviour{
 	/// <summary>
-	/// Once set it is never reset here, so after any level with more than one tree every later
-	/// rules view reports Double while this component lives.
+	/// Set on each level load: true for a level with more than one tree.
 	/// </summary>
 	private bool isDouble;
 
@@ -21,9 +20,7 @@ public class RulesAnalytics : MonoBehaviour{
 	private void onLevelLoaded(Hashtable data){
 		Level level = (Level) data["level"];
 		
-		if (level.trees > 1){
-			isDouble = true;
-		}
+		isDouble = level.trees > 1;
 	}
 	
 	private void onEvents(Hashtable data){

@@ -21,6 +21,9 @@ public class RulesPopup : MonoBehaviour {
 		if (treesN == 2){
 			oneTreeGroup.SetActive(false);
 			twoTreesGroup.SetActive(true);
+		} else {
+			oneTreeGroup.SetActive(true);
+			twoTreesGroup.SetActive(false);
 		}
 	}
 }

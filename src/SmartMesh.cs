@@ -86,9 +86,10 @@ public class SmartMesh {
 	/// <summary>
 	/// Maps x and y across the bounding box into 0..1 and ignores z. Example: a vertex at (1,2) in
 	/// a box from (0,0) to (2,4) gets UV (0.5,0.5). Needs at least one vertex. A box with zero
-	/// width or height gives a division by zero, and UVs are appended to any already in the list.
+	/// width or height gives a division by zero. UVs already in the list are replaced.
 	/// </summary>
 	public void planarUVMapping() {
+		uvs.Clear();
 		Bounds bounds = new Bounds (verts [0], Vector3.zero);
 		for (int i = 1; i < verts.Count; ++i) {
 			bounds.Encapsulate(verts[i]);

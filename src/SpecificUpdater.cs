@@ -2,17 +2,18 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Yields intervalMultiplier end-of-frame waits before broadcasting; Unity runs Update as a
-/// coroutine when it returns IEnumerator.
+/// Broadcasts updateMessage with no data once every intervalMultiplier frames.
 /// </summary>
 public class SpecificUpdater : MonoBehaviour 
 {
 	public static string updateMessage = "SpecificUpdaterUpdate";
 	public int intervalMultiplier = 1;
-	IEnumerator Update()
+	private int frames;
+	void Update()
 	{
-		for(int i = 0; i < intervalMultiplier; i++)
-			yield return new WaitForEndOfFrame();
+		if (++frames < intervalMultiplier)
+			return;
+		frames = 0;
 		NotificationCenter.instance.sendNotify(updateMessage, null);
 	}
 }

@@ -212,7 +212,7 @@ public class SwiperScript : TouchableBehaviour
 	protected override void OnTouchExit()
 	{
 		if (!moveableFromOutside) {
-			OnTouchSwipeReleaseInside();
+			OnTouchSwipeRelease();
 		}
 	}
 

@@ -73,6 +73,12 @@ public class BoardRulesTests : BoardScene
 		Assert.Equal(S.empty, e.getCellState(0, 0));
 		Assert.Equal(S.emptyMarked, e.getCellState(1, 1));
 		Assert.Equal(0, e.suppositionNumber);
+
+		// a restart empties the board and its suppositions
+		e.updateCurrentFieldState(0, 0, true);
+		e.restartGame();
+		Assert.Equal(S.empty, e.getCellState(0, 0));
+		Assert.Equal(0, e.suppositionNumber);
 	}
 
 	[Fact]

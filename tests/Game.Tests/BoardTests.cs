@@ -340,6 +340,9 @@ public class BoardTests : BoardScene
 		Assert.Equal("Easiest 1", done[0].GetComponent<TextMesh>().text);
 		Assert.Equal(Utils.timeFormat(time), done[1].GetComponent<TextMesh>().text);
 		Assert.True(done[4].activeSelf);
+		// the popup recalled for a time that is no record hides the badge
+		send("levelCompletePopup" + PopupScript.RECALL, new Hashtable { { "level", level }, { "time", time + 5 }, { "record", false } });
+		Assert.False(done[4].activeSelf);
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt(LevelInterationManagerScript.totalLevelCount));
 		Assert.False(EncryptedPlayerPrefs.HasKey("sav_" + level.hash));
 
@@ -490,6 +493,10 @@ public class BoardTests : BoardScene
 		frames(2);
 		press(rules);
 		Assert.Contains("Design:Rules:Double", GA.events);
+		// a one-tree game after it shows the one-tree rules again
+		send(NotificationCenter.gameStartedInfo, new Hashtable { { "treeNumber", (short)1 } });
+		Assert.True(one.activeSelf);
+		Assert.False(two.activeSelf);
 
 		restartBy(NotificationCenter.reloadLevel);
 		Assert.Single(announced);

@@ -67,7 +67,8 @@ public class BootTests : BootScenes
 	{
 		serve(22, false);
 		List<Hashtable> firstBoot = listen(NotificationCenter.firstBoot);
-		boot();
+		// the click trap covers the whole screen
+		Assert.Equal(new Vector3(800, 480, 0), boot().GetComponent<BoxCollider>().size);
 		until(() => EngineHost.loadedScene == "scTitle");
 		Assert.Equal(5, LevelsManager.instance.getLevelsCount());
 		Assert.Equal(3, LevelsManager.instance.getLevelsCount(Level.Categories.Easiest));
@@ -166,7 +167,7 @@ public class BootTests : BootScenes
 		serve(22, false);
 		TextMesh first = null, second = null;
 		Action build = () => {
-			SwiperScript swiper = make<SwiperScript>("StatsSwiper", 0, -200, s => s.swipingBounds = s.gameObject.AddComponent<BoxCollider>(), 800, 80);
+			SwiperScript swiper = make<SwiperScript>("StatsSwiper", 0, -200, s => { s.swipingBounds = s.gameObject.AddComponent<BoxCollider>(); s.moveableFromOutside = false; }, 800, 80);
 			swiper.swipingBounds.size = new Vector3(800, 80, 0);
 			first = make<TextMesh>("Stats1", 0, -200, null, 1000, 30);
 			second = make<TextMesh>("Stats2", 0, -200, null, 1000, 30);
@@ -185,6 +186,17 @@ public class BootTests : BootScenes
 		mouse(20, -200, false);
 		frames(6);
 		Assert.True(first.transform.position.x < x - 9);
+
+		// dragged out of its area, the swiper lets go: the ticker moves on under the held finger
+		mouse(0, -200, true);
+		mouse(20, -200, true);
+		x = first.transform.position.x;
+		mouse(20, -200, true);
+		Assert.Equal(x, first.transform.position.x);
+		for (int i = 0; i < 6; i++)
+			mouse(20, 0, true);
+		Assert.True(first.transform.position.x < x - 9);
+		mouse(20, 0, false);
 
 		// Wins, marks and suppositions of this session, seen by the next run.
 		LevelsManager.instance.getLevel(1, Level.Categories.Easiest).completionTime = 40;

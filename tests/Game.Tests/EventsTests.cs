@@ -21,18 +21,31 @@ public class EventsTests : GameTest
 	[Fact]
 	public void mappingsForwardWithNameAndDelayUpdatersBroadcastAndHintsHideOnSceneChange()
 	{
-		List<Hashtable> forwarded = listen("b"), delayed = listen("d");
+		List<Hashtable> forwarded = listen("b"), again = listen("b2"), delayed = listen("d");
 		map("a", "b", true, 0);
+		map("a", "b2", true, 0);
 		map("c", "d", false, 2);
-		send("a", new Hashtable { { "x", 1 } });
+		Hashtable sent = new Hashtable { { "x", 1 } };
+		send("a", sent);
 		Assert.Single(forwarded);
 		Assert.Equal("a", forwarded[0]["inputEventName"]);
 		Assert.Equal(1, forwarded[0]["x"]);
-		send("c");
+		// a second mapping of the same data forwards it too, and the sender's table stays as it was
+		Assert.Equal("a", Assert.Single(again)["inputEventName"]);
+		Assert.False(sent.ContainsKey("inputEventName"));
+		send("a");
+		Assert.Equal("a", forwarded[1]["inputEventName"]);
+
+		// each delayed send forwards its own data
+		Hashtable one = new Hashtable(), two = new Hashtable();
+		send("c", one);
 		frames(1);
+		send("c", two);
 		Assert.Empty(delayed);
 		frames(1);
-		Assert.Single(delayed);
+		Assert.Same(one, Assert.Single(delayed));
+		frames(1);
+		Assert.Same(two, delayed[1]);
 
 		List<Hashtable> each = listen(Updater.updateMessage), specific = listen(SpecificUpdater.updateMessage);
 		new GameObject("Updater", typeof(Updater));
@@ -43,9 +56,9 @@ public class EventsTests : GameTest
 		frames(2);
 		Assert.Equal(2, each.Count);
 		Assert.Empty(specific);
-		frames(3);
-		Assert.Equal(5, each.Count);
-		Assert.Equal(3, specific.Count);
+		frames(4);
+		Assert.Equal(6, each.Count);
+		Assert.Equal(2, specific.Count);
 
 		GameObject hint = new GameObject("Hint", typeof(DisappearOnScreenChange));
 		send(NotificationCenter.sceneLoad, new Hashtable { { "scene", "scTitle" } });
@@ -107,7 +120,7 @@ public class EventsTests : GameTest
 		Assert.Equal(new[] {
 			"Design:Rate:Show:2.5", "Design:Update:Click", "Business:all:EUR:390", "Design:Level:Won:3:2:35",
 			"Design:Level:Started:3:2", "Design:Level:Quitted:3:2", "Design:Level:Restarted:3:2", "Design:Level:Preview:3:2",
-			"Design:Level:Back:3:2", "Design:Level:Next:GaLevelWonNormalNext:3:2", "Design:Level:Next:GaLevelWonNoMoreNext:3:2",
+			"Design:Level:Back:3:2", "Design:Level:Next:Normal:3:2", "Design:Level:Next:NoMore:3:2",
 			"Design:Pack:Completed:3:1", "Design:Game:Completed:12", "Design:Category:Over:PacketDone:Hard" }, GA.events);
 
 		MainScript.analyticsEnabled = false;

@@ -38,6 +38,11 @@ public class LevelDataTests : GameTest
 			all.AddRange(levels);
 		}
 		Assert.True(sold, "a level in pack 1");
+
+		// rows written one after another with nothing between them are all read
+		TextAsset compact = new TextAsset();
+		typeof(TextAsset).GetProperty("text").SetValue(compact, "<level number=\"1\" size=\"2\" trees=\"1\" packageCategory=\"2\" packageNumber=\"0\" hash=\"h\"><row number=\"0\">Ab</row><row number=\"1\">bB</row></level>");
+		Assert.Equal(new[] { "Ab", "bB" }, new Level(compact).field.Select(row => new string(row)));
 		Assert.Equal(Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels")).Length, all.Count);
 		Assert.Equal(all.Count, all.Select(l => l.hash).Distinct().Count());
 

@@ -41,7 +41,7 @@ public static class GameScreen
 	public static Rect WorldToScreenBounds(Bounds bounds)
 	{
 		Vector2 screenPos = Camera.main.WorldToScreenPoint(bounds.TopLeft());
-		Vector2 screenSize = Camera.main.WorldToScreenPoint(bounds.size);
+		Vector2 screenSize = Camera.main.WorldToScreenPoint(bounds.size) - Camera.main.WorldToScreenPoint(Vector3.zero);
 		
 		Rect screenBounds = new Rect(screenPos.x, screenPos.y, screenSize.x, screenSize.y);
 		return screenBounds;
