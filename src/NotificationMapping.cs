@@ -8,8 +8,6 @@ public class NotificationMapping : MonoBehaviour
 	public bool passInputEventName;
 	public int delayFrames;
 	
-	private Hashtable eventData;
-	
 	// Use this for initialization
 	void OnEnable ()
 	{
@@ -45,7 +43,7 @@ public class NotificationMapping : MonoBehaviour
 			return;
 		}
 		
-		eventData = hash;
+		Hashtable eventData = hash;
 		if (passInputEventName)
 		{
 			eventData = hash == null ? new Hashtable() : new Hashtable(hash);
