@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 
 /**
- * Help class for inner HDA events.
+ * Help class for inner GA events.
  * 
  */
 class AnalyticsCore: MonoBehaviour, IMonoSingleton {
@@ -292,8 +292,8 @@ class AnalyticsCore: MonoBehaviour, IMonoSingleton {
 			return;
 		}
 		// Sends the total number of levels as the value of a single "Game:Completed" event.
-		var num = (int)data["levels"];
-		GA.API.Design.NewEvent(GAME_TAG + ':' + GAME_COMPLETED_TAG, (float)num);
+		var levels = (int)data["levels"];
+		GA.API.Design.NewEvent(GAME_TAG + ':' + GAME_COMPLETED_TAG, (float)levels);
 	}
 
 	private void categoryOverEvent(Hashtable data) {

@@ -79,8 +79,8 @@ public class BoxModel : MonoBehaviour {
 			// Scaling happens about the pivot, which would move an off-pivot bounds center by
 			// offset × (scale − 1), so pre-shift by offset × (1 − scale). Example: center 2 right
 			// of the pivot, scale 2: shift −2, and the center ends where it was.
-			var pos2 = innerBounds.center - transform.position;
-			transform.position += (pos2).SafeMul(Vector3.one - scaleFactor);
+			var centerOffset = innerBounds.center - transform.position;
+			transform.position += centerOffset.SafeMul(Vector3.one - scaleFactor);
 			if(scaleFactor != Vector3.one) {
 				transform.localScale = transform.localScale.SafeMul(scaleFactor, value.size);
 				

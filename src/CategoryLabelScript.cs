@@ -20,13 +20,13 @@ public class CategoryLabelScript : MonoBehaviour {
 	/// </summary>
 	private Level.Categories currCategory{
 		get{
-			float area = 0;
+			float overlapWidth = 0;
 			Level.Categories label = Level.Categories.Easy;
 			foreach(var pair in LevelSelect.categoryObjects){
-				// Only the x size of the overlap is compared, despite the name area.
-				float newArea = BoundsExt.Intersection(pair.Value.bounds, MainScript.screenBounds).size.x;
-				if(newArea > area){
-					area = newArea;
+				// Only the x size of the overlap is compared.
+				float newOverlapWidth = BoundsExt.Intersection(pair.Value.bounds, MainScript.screenBounds).size.x;
+				if(newOverlapWidth > overlapWidth){
+					overlapWidth = newOverlapWidth;
 					label = pair.Key;
 				}
 			}

@@ -79,12 +79,12 @@ public class CategoryScript : MonoBehaviour {
 
 			// Icons fill columns top to bottom, maxRows per column; e.g. with 4 rows the sixth
 			// icon (iteration 5) is column 1, row 1.
-			int ind = iteration % maxRows;
-			int row = iteration / maxRows;
+			int rowIndex = iteration % maxRows;
+			int columnIndex = iteration / maxRows;
 			
 			Vector3 delta = new Vector3(
-				row * (cellPadding.x + iconSize.x),
-				-(ind * (cellPadding.y + iconSize.y))
+				columnIndex * (cellPadding.x + iconSize.x),
+				-(rowIndex * (cellPadding.y + iconSize.y))
 			);
 			
 			pos = transform.position + new Vector3(iconSize.x, -iconSize.y) / 2 + delta;
@@ -95,15 +95,15 @@ public class CategoryScript : MonoBehaviour {
 			iconData.parentCategory = this;
 			icons.Add(iconData);
 			
-			// A new column starts on each first row, so columns[row] exists for the current icon.
-			if(ind == 0){
+			// A new column starts on each first row, so columns[columnIndex] exists for the current icon.
+			if(rowIndex == 0){
 				var column = new CategoryColumn();
 				column.localPosition = iconData.position;
 				column.parentCategory = this;
 				columns.Add(column);
 			}
 			
-			CategoryColumn cc = columns[row];
+			CategoryColumn cc = columns[columnIndex];
 			cc.icons.Add(iconData);
 			
 			Bounds area = new Bounds(pos, iconSize);

@@ -52,15 +52,15 @@ public class CurtainScript : MonoBehaviour
 		}
 
 		NotificationCenter.instance.sendNotify(NotificationCenter.waveSound, null);
-		Hashtable able = new Hashtable();
-		able.Add("name", "bar.move.up");
-		able.Add("position", loadingPosition);
-		able.Add("time", transitionTime);
-		able.Add("easetype", easeIn);
-		able.Add ("oncomplete", "transitionToLoadingCompleted");
-		able.Add("oncompleteparams", data);
+		Hashtable iTweenValues = new Hashtable();
+		iTweenValues.Add("name", "bar.move.up");
+		iTweenValues.Add("position", loadingPosition);
+		iTweenValues.Add("time", transitionTime);
+		iTweenValues.Add("easetype", easeIn);
+		iTweenValues.Add ("oncomplete", "transitionToLoadingCompleted");
+		iTweenValues.Add("oncompleteparams", data);
 
-		iTween.MoveTo(gameObject, able);
+		iTween.MoveTo(gameObject, iTweenValues);
 		TouchableBehaviour.touchEnabled = false;
 	}
 	
@@ -71,15 +71,15 @@ public class CurtainScript : MonoBehaviour
 			data = new Hashtable ();
 		}
 		
-		Hashtable able = new Hashtable();
-		able.Add("position", shownPosition);
-		able.Add("name", "bar.move.down");
-		able.Add("time", transitionTime);
-		able.Add("easetype", easeOut);
-		able.Add("oncomplete", "transitionToShowingCompleted");
-		able.Add("oncompleteparams", data);
+		Hashtable iTweenValues = new Hashtable();
+		iTweenValues.Add("position", shownPosition);
+		iTweenValues.Add("name", "bar.move.down");
+		iTweenValues.Add("time", transitionTime);
+		iTweenValues.Add("easetype", easeOut);
+		iTweenValues.Add("oncomplete", "transitionToShowingCompleted");
+		iTweenValues.Add("oncompleteparams", data);
 		
-		iTween.MoveTo(gameObject, able);
+		iTween.MoveTo(gameObject, iTweenValues);
 		StartCoroutine("enableTouch");
 	}
 	

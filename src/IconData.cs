@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Utils = Utils;
 
 /// <summary>
 /// Categorie del selettore di livello

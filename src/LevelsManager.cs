@@ -38,7 +38,7 @@ public class LevelsManager
 								try {
 										tempLevel = new Level (avaibleLevel as TextAsset);
 								} catch (Exception e) {
-										Logger.debugLog ((e).ToString ());
+										Logger.debugLog (e.ToString ());
 										continue;
 								}
 								// A saved record is what marks a level as won; its presence alone
@@ -256,18 +256,15 @@ public class LevelsStats
 				List<string> statList = new List<string> ();
 				
 				if (this.levelsWon == 0) {
-						string str1 = "Welcome! Test your skills and find all the treasure chests!";
-						statList.Add (str1);
+						statList.Add ("Welcome! Test your skills and find all the treasure chests!");
 						return statList;
 				}
 				
-				string str2 = "Completed maps: " + this.levelsWon + separator;
-				statList.Add (str2);
+				statList.Add ("Completed maps: " + this.levelsWon + separator);
 				
-				string str3 = "Completion rate: " + this.completionRate.ToString ("N2") + "%" + separator;
-				statList.Add (str3);
+				statList.Add ("Completion rate: " + this.completionRate.ToString ("N2") + "%" + separator);
 				
-				string str4 = string.Empty;
+				string completedByCategory = string.Empty;
 
 				// Sorted so categories print in enum order, Easiest first.
 				List<Level.Categories> catList = levelsWonByCategory.Keys.ToList ();
@@ -275,20 +272,18 @@ public class LevelsStats
 				catList.Sort ();
 
 				foreach (Level.Categories cat in catList) {
-						str4 += " Completed " + cat.ToString () + " maps: " + levelsWonByCategory [cat] + separator; 
+						completedByCategory += " Completed " + cat.ToString () + " maps: " + levelsWonByCategory [cat] + separator; 
 
 				}
 
-				statList.Add (str4);
+				statList.Add (completedByCategory);
 
 				if (this.bestCompletionTimeLevel != null) {
-						string str5 = "Shortest completion time: " + this.bestCompletionTimeLevel.completionTime + " seconds" + separator;
-						statList.Add (str5);
+						statList.Add ("Shortest completion time: " + this.bestCompletionTimeLevel.completionTime + " seconds" + separator);
 				}
 				
 				if (this.worstCompletionTimeLevel != null) {
-						string str6 = "Longest completion time: " + this.worstCompletionTimeLevel.completionTime + " seconds" + separator;
-						statList.Add (str6);
+						statList.Add ("Longest completion time: " + this.worstCompletionTimeLevel.completionTime + " seconds" + separator);
 				}
 
 				int tileEmptyMarkedCount = EncryptedPlayerPrefs.GetInt (EncryptedPlayerPrefs.tileEmptyMarkedCount, 0, EncryptedPlayerPrefs.SecurityLevel.basicEncryption);
@@ -297,11 +292,9 @@ public class LevelsStats
 				int tileEmptySuppMarkedCount = EncryptedPlayerPrefs.GetInt (EncryptedPlayerPrefs.tileSuppEmptyMarkedCount, 0, EncryptedPlayerPrefs.SecurityLevel.basicEncryption);
 				int tileFullSuppMarkedCount = EncryptedPlayerPrefs.GetInt (EncryptedPlayerPrefs.tileSuppFullMarkedCount, 0, EncryptedPlayerPrefs.SecurityLevel.basicEncryption);
 
-				string str7 = "Marks placed: " + (tileEmptyMarkedCount + tileFullMarkedCount) + separator;
-				statList.Add (str7);
+				statList.Add ("Marks placed: " + (tileEmptyMarkedCount + tileFullMarkedCount) + separator);
 
-				string str9 = "Supposition used: " + (tileEmptySuppMarkedCount + tileFullSuppMarkedCount) + separator;
-				statList.Add (str9);
+				statList.Add ("Supposition used: " + (tileEmptySuppMarkedCount + tileFullSuppMarkedCount) + separator);
 				
 				return statList;
 				

@@ -21,10 +21,10 @@ class MainScript : MonoBehaviour
         NotificationCenter.instance.removeListener(CheckUpdate.checkDone, startGame);
     }
 
-	public static float leftUnity = default (float);
-	public static float rightUnity = default (float);
-	public static float topUnity = default (float);
-	public static float bottomUnity = default (float);
+	public static float leftUnity;
+	public static float rightUnity;
+	public static float topUnity;
+	public static float bottomUnity;
 	public static Bounds screenBounds;
 	public static Vector3 center;
 	public static float width;

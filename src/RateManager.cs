@@ -3,7 +3,6 @@ using System.Collections;
 
 using UnityEngine;
 using Random = UnityEngine.Random;
-using Utils = Utils;
 
 /// <summary>
 /// The "rateNoMoreShow" pref counts how often the popup was shown; -1 marks that the user chose to

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using NorvaBex.Utils;
 
-using Utils = Utils;
 
 public class SuppositionConfirmScript : MonoBehaviour {
 	public FlexContainer GUIContainer;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using Utils = Utils;
 
 
 public class SuppositionResetScript : MonoBehaviour {

@@ -60,7 +60,7 @@ public class SwiperScript : TouchableBehaviour
 	
 	private Vector2 swipeVelocity
 	{
-		get { return (Vector2)motionManager.velocity; }
+		get { return motionManager.velocity; }
 		// Only x and y come from swiping; the z velocity is kept.
 		set { motionManager.velocity = new Vector3(value.x, value.y, motionManager.velocity.z); }
 	}

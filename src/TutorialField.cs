@@ -27,15 +27,15 @@ public class TutorialField : LevelGridScript {
 		for(int row = 0; row < tutorialField.Length; row++) {
 			for(int col = 0; col < tutorialField.Length; col++) {
 				// The cast needs every tile of this grid to be a TutorialTile.
-				var tmp = (TutorialTile) this[row, col];
+				var tile = (TutorialTile) this[row, col];
 				
 				if(char.IsUpper(tutorialField[row][col])) {
-					tmp.setOverlay(TutorialTile.OverlayGraphicsType.FullMarked);
+					tile.setOverlay(TutorialTile.OverlayGraphicsType.FullMarked);
 				} else {
-					tmp.setOverlay(TutorialTile.OverlayGraphicsType.EmptyMarked);
+					tile.setOverlay(TutorialTile.OverlayGraphicsType.EmptyMarked);
 				}
 				
-				tutorialTiles.Add(tmp);
+				tutorialTiles.Add(tile);
 			}
 		}
 		

@@ -4,8 +4,8 @@ using MitaTro;
 public class TutorialOnFirstRun : MonoBehaviour {
 	void Start () {
 		if(!EncryptedPlayerPrefs.HasKey("tutorial_seen")) {
-			var scripp = gameObject.GetComponent<BarGoBackScript>();
-			scripp.destinationScene = ScenePrepare.LevelName.scTutorial;
+			var backButton = gameObject.GetComponent<BarGoBackScript>();
+			backButton.destinationScene = ScenePrepare.LevelName.scTutorial;
 		}
 		// Runs only once; removing the component stops the check on later Starts.
 		Destroy(this);

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// Issue 4: every shipped level, as the program loads it, is a valid puzzle and is solved by its own trees.
+/// Every shipped level, as the program loads it, is a valid puzzle and is solved by its own trees.
 public class LevelDataTests : GameTest
 {
 	[Fact]
