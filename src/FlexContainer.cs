@@ -92,7 +92,7 @@ public class FlexContainer : FlexableObject {
 		}
 		
 		// OrderBy is stable, so items with equal flexOrder keep their hierarchy order.
-		flexItems = flexItems.OfType<FlexItem>().OrderBy(item => item.flexOrder).ToList();
+		flexItems = flexItems.OrderBy(item => item.flexOrder).ToList();
 	}
 	
 	public void updatePositions() {

@@ -90,22 +90,22 @@ public partial class GameEngine
         {
             for (int j = 0; j < currentLevel.size; j++)
 			{
-				CellState initial = getCellState(currentFieldState[i][j]);
+				CellState current = getCellState(currentFieldState[i][j]);
 				CellState solution = getCellState(field[i][j]);
 				if(solution == CellState.fullMarked)
 				{
-					if(initial != solution)
+					if(current != solution)
 						return 0; // нужно белое в белое
 				}
 				else
 				{
 					// Cells that are not full in the solution may be empty or marked empty, but
 					// never full.
-					if(initial == CellState.fullMarked)
+					if(current == CellState.fullMarked)
 						return 0; // нужно черное в не белое
 				}
 				// suppose stuff
-				if(initial == CellState.supposeFullMarked || initial == CellState.supposeEmptyMarked)
+				if(current == CellState.supposeFullMarked || current == CellState.supposeEmptyMarked)
 					return 0;
 			}
         }

@@ -48,15 +48,15 @@ public class Level
 												if (reader.NodeType == XmlNodeType.Element) {
 														//fetching given level details
 														if (reader.Name == "level") {
-																string strTemp = reader.GetAttribute ("number");
-																if (!string.IsNullOrEmpty (strTemp)) {
-																		number = Convert.ToInt16 (strTemp);
+																string attributeValue = reader.GetAttribute ("number");
+																if (!string.IsNullOrEmpty (attributeValue)) {
+																		number = Convert.ToInt16 (attributeValue);
 																} else {
 																		throw new Exception ("Failed to parse a level data xml");
 																}
-																strTemp = reader.GetAttribute ("size");
-																if (!string.IsNullOrEmpty (strTemp)) {
-																		size = Convert.ToInt16 (strTemp);
+																attributeValue = reader.GetAttribute ("size");
+																if (!string.IsNullOrEmpty (attributeValue)) {
+																		size = Convert.ToInt16 (attributeValue);
 																		// Rows are pre-allocated at size x size so rows
 																		// absent from the XML remain filled with default
 																		// chars.
@@ -67,30 +67,30 @@ public class Level
 																} else {
 																		throw new Exception ("Failed to parse a level data xml");
 																}
-																strTemp = reader.GetAttribute ("trees");
-																if (!string.IsNullOrEmpty (strTemp)) {
-																		trees = Convert.ToInt16 (strTemp);
+																attributeValue = reader.GetAttribute ("trees");
+																if (!string.IsNullOrEmpty (attributeValue)) {
+																		trees = Convert.ToInt16 (attributeValue);
 																} else {
 																		throw new Exception ("Failed to parse a level data xml");
 																}
-																strTemp = reader.GetAttribute ("packageCategory");
-																if (!string.IsNullOrEmpty (strTemp)) {
+																attributeValue = reader.GetAttribute ("packageCategory");
+																if (!string.IsNullOrEmpty (attributeValue)) {
 																		// The numeric value is cast without range checking,
 																		// so an unlisted value yields an undefined category
 																		// rather than an error.
-																		packageCategory = (Level.Categories)Convert.ToInt16 (strTemp);
+																		packageCategory = (Level.Categories)Convert.ToInt16 (attributeValue);
 																} else {
 																		throw new Exception ("Failed to parse a level data xml");
 																}
-																strTemp = reader.GetAttribute ("packageNumber");
-																if (!string.IsNullOrEmpty (strTemp)) {
-																		packageNumber = Convert.ToInt16 (strTemp);
+																attributeValue = reader.GetAttribute ("packageNumber");
+																if (!string.IsNullOrEmpty (attributeValue)) {
+																		packageNumber = Convert.ToInt16 (attributeValue);
 																} else {
 																		throw new Exception ("Failed to parse a level data xml");
 																} 
-																strTemp = reader.GetAttribute ("hash");
-																if (!string.IsNullOrEmpty (strTemp)) {
-																		hash = strTemp;
+																attributeValue = reader.GetAttribute ("hash");
+																if (!string.IsNullOrEmpty (attributeValue)) {
+																		hash = attributeValue;
 																} else {
 																		throw new Exception ("Failed to parse a level data xml");
 																} 
@@ -99,11 +99,11 @@ public class Level
 														// lie in 0..size-1 and come after the level element,
 														// or the lookup fails.
 														if (reader.Name == "row") {
-																int strTemp2 = Convert.ToInt32 (reader.GetAttribute ("number"));
-																string strTemp3 = reader.ReadString ();
+																int rowNumber = Convert.ToInt32 (reader.GetAttribute ("number"));
+																string rowText = reader.ReadString ();
 																// The row text replaces the pre-allocated row, so
 																// its length is not forced to match size.
-																field [strTemp2] = strTemp3.ToCharArray ();
+																field [rowNumber] = rowText.ToCharArray ();
 														}
 												}
 										}

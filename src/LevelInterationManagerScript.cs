@@ -194,11 +194,11 @@ public class LevelInterationManagerScript:MonoBehaviour
         pauseGame(null);
         
         //google analytics
-        Hashtable levelInfo_increase = new Hashtable();
-        levelInfo_increase.Add("number", level.number);
-        levelInfo_increase.Add("category", (int)level.packageCategory);
-        levelInfo_increase.Add("time", (int)data["time"]);
-        NotificationCenter.instance.sendNotify("GaLevelWon", levelInfo_increase);
+        Hashtable levelInfo = new Hashtable();
+        levelInfo.Add("number", level.number);
+        levelInfo.Add("category", (int)level.packageCategory);
+        levelInfo.Add("time", (int)data["time"]);
+        NotificationCenter.instance.sendNotify("GaLevelWon", levelInfo);
         
 
         // Save is removed before marking the win so a finished level is not restored mid-play
@@ -356,7 +356,7 @@ public class LevelInterationManagerScript:MonoBehaviour
 
         if (data.ContainsKey("cellState"))
         {
-	        tile.cellState = core.updateCurrentFieldState((GameEngine.CellState)(int)data["cellState"], row, col, mode ^ isLong);
+	        tile.cellState = core.updateCurrentFieldState((GameEngine.CellState)data["cellState"], row, col, mode ^ isLong);
         }
         else
         {
